@@ -44,7 +44,12 @@ public class CameraController : MonoBehaviour {
     }
 
     public void ShakeCamera(float strength) {
-        
+        Hashtable hash = new Hashtable();
+        hash.Add("amount", new Vector3(strength, strength, strength));
+        hash.Add("time", 0.3f);
+        hash.Add("oncomplete", "OnCameraShaked");
+        hash.Add("oncompletetarget", gameObject);
+        iTween.ShakePosition(cameraObj, hash);
     }
 
     void OnCameraShaked() {

@@ -134,6 +134,7 @@ public class CarController : MonoBehaviour {
         explosionObject.SetActive(true);
 
         h = 0;
+        isDrifting = false;
 
         if (onDie != null) {
             onDie();

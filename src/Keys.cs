@@ -11,5 +11,6 @@ public class Keys {
     public static string HIGHSCORE = "Player_Highscore";
     public static string TUTORIAL = "Tutorial";
     public static string LEADERBOARD = "YOUR_LEADERBOARD_ID";
+    public static string ADS_GAME_ID = "YOUR_GAME_ID";
     public static string DEAD_COUNT = "DeadCount";
 }

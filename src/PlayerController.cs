@@ -57,6 +57,7 @@ public class PlayerController : MonoBehaviour
         this.isDrifting = isDrifting;
         if (isDrifting)
         {
+            StartCoroutine(StartDriftingPoints());
         }
     }
     //Corrotina chamada somente quando desliza

@@ -2,6 +2,7 @@
 // file joins them, with blank placeholders for art, and drives the frame loop as the host.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.CinematicEffects;
@@ -258,6 +259,8 @@ public class GameScene
         parts.Add("tutorial " + (hud.tutorialObj.activeInHierarchy ? "shown" : "hidden"));
         parts.Add(string.Format("car {0} heading {1:0}", car.transform.position, car.transform.eulerAngles.y));
         parts.Add(car.isDrifting ? "drifting" : "not drifting");
+        int marks = UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == "RoadTrail(Clone)");
+        parts.Add("road marks " + marks + (trails.GetComponent<AudioSource>().isPlaying ? ", skid sound" : ""));
         parts.Add("time scale " + Time.timeScale);
         parts.Add(string.Format("vignette {0:0.00}", lensAberrations.vignette.intensity));
         parts.Add("floating texts " + UnityEngine.Object.FindObjectsOfType<PointPrefab>().Length);

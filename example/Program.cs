@@ -15,11 +15,11 @@ public static class Program
         {
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             int frames = 1;
-            if (words.Length == 0 || (words.Length > 1 && !int.TryParse(words[1], out frames)))
+            if (words.Length == 0)
             {
                 continue;
             }
-            switch (words[0])
+            switch (words.Length > 1 && !int.TryParse(words[1], out frames) ? "" : words[0])
             {
                 case "touch": scene.Touch(); break;
                 case "wait": scene.Run(frames, 0f); break;

@@ -17,10 +17,12 @@ namespace UnityEngine
 
         internal bool Overlaps(Collider other)
         {
-            Vector3 gap = transform.position + transform.rotation * Vector3.Scale(transform.lossyScale, center) - other.transform.position - other.transform.rotation * Vector3.Scale(other.transform.lossyScale, other.center);
+            Vector3 gap = WorldCenter() - other.WorldCenter();
             Vector3 reach = Extents() + other.Extents();
             return Math.Abs(gap.x) < reach.x && Math.Abs(gap.y) < reach.y && Math.Abs(gap.z) < reach.z;
         }
+
+        Vector3 WorldCenter() { return transform.position + transform.rotation * Vector3.Scale(transform.lossyScale, center); }
 
         /// <summary>
         /// Half the size of the world-aligned box around the turned box.

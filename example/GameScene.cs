@@ -240,6 +240,11 @@ public class GameScene
         }
     }
 
+    /// <summary>
+    /// The tyre marks alive, on the wheels or left on the road.
+    /// </summary>
+    public int RoadMarks { get { return UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == "RoadTrail(Clone)"); } }
+
     public string Status()
     {
         List<string> parts = new List<string> { GameController.gameStatus.ToString() };
@@ -259,8 +264,7 @@ public class GameScene
         parts.Add("tutorial " + (hud.tutorialObj.activeInHierarchy ? "shown" : "hidden"));
         parts.Add(string.Format("car {0} heading {1:0}", car.transform.position, car.transform.eulerAngles.y));
         parts.Add(car.isDrifting ? "drifting" : "not drifting");
-        int marks = UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == "RoadTrail(Clone)");
-        parts.Add("road marks " + marks + (trails.GetComponent<AudioSource>().isPlaying ? ", skid sound" : ""));
+        parts.Add("road marks " + RoadMarks + (trails.GetComponent<AudioSource>().isPlaying ? ", skid sound" : ""));
         parts.Add("time scale " + Time.timeScale);
         parts.Add(string.Format("vignette {0:0.00}", lensAberrations.vignette.intensity));
         parts.Add("floating texts " + UnityEngine.Object.FindObjectsOfType<PointPrefab>().Length);

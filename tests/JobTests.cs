@@ -75,12 +75,12 @@ public class JobTests : GameTest
         RunUntil(() => scene.car.transform.eulerAngles.y < 5f, -1f, 30);
         Assert.False(scene.car.isDrifting);
         Assert.All(Enumerable.Range(0, 4), i => Assert.Equal(0, wheels.GetChild(i).childCount));
-        Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == "RoadTrail(Clone)"));
+        Assert.Equal(4, scene.RoadMarks);
         Assert.False(scene.trails.GetComponent<AudioSource>().isPlaying);
         scene.Run(80, 0f);
         Assert.Empty(Texts());
         scene.Run(70, 0f);
-        Assert.Equal(0, UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == "RoadTrail(Clone)"));
+        Assert.Equal(0, scene.RoadMarks);
     }
 
     [Fact]

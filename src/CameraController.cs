@@ -35,6 +35,10 @@ public class CameraController : MonoBehaviour {
         initCullingMask = camera.cullingMask;
     }
 
+    void OnDestroy () {
+        SlowmotionEffect.onSlowTimeChanged -= SlowmotionEffectOnSlowTimeChanged;
+    }
+
     void FixedUpdate () {
         Vector3 targetPosition = player.transform.position + offset;
         // Lerp clamps t to 0..1, so each step closes a fixed share of the gap: 0.02 s * 5 = 0.1

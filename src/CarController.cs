@@ -148,5 +148,7 @@ public class CarController : MonoBehaviour {
         canMove = true;
         this.gameObject.transform.position = initPosition;
         this.gameObject.transform.rotation = initRotation;
+        rigidbody.velocity = Vector3.zero;
+        rigidbody.angularVelocity = Vector3.zero;
     }
 }

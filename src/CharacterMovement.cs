@@ -5,6 +5,8 @@ public class CharacterMovement : MonoBehaviour {
     public bool canMove = true;
 
     void Start () {
+        // OnEnable has already started a hop loop on this first activation; keep only one.
+        StopAllCoroutines();
         StartCoroutine(Jumping());
     }
 

@@ -49,6 +49,11 @@ public class SlowmotionEffect : MonoBehaviour
         cameraController.onCinemaEffectEnd += CameraControllerOnCinemaEffectEnd;
     }
 
+    void OnDestroy()
+    {
+        onSlowTimeChanged -= SlowmotionEffectOnSlowTimeChanged;
+    }
+
     private void CameraControllerOnCinemaEffectInit()
     {
         canSlowTime = false;

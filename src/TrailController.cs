@@ -76,7 +76,7 @@ public class TrailController : MonoBehaviour
         {
             GameObject child = gameObject.transform.GetChild(i).gameObject;
 
-            for (int l = 0; l < child.transform.childCount; l++)
+            for (int l = child.transform.childCount - 1; l >= 0; l--)
             {
                 GameObject roadTrail = child.transform.GetChild(l).gameObject;
                 //Remove o objeto caso o carrinho pare de derrapar

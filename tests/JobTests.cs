@@ -236,8 +236,9 @@ public class JobTests : GameTest
     {
         Start();
         CharacterControl zombie = Zombies().First();
-        float[] heights = Enumerable.Range(0, 60).Select(i => { scene.Run(1, 0f); return zombie.transform.position.y; }).Distinct().ToArray();
-        Assert.True(heights.Length > 1);
+        float[] heights = Enumerable.Range(0, 240).Select(i => { scene.Run(1, 0f); return zombie.transform.position.y; }).ToArray();
+        // One hop loop: at most ten hops in four seconds, one every 0.4 s.
+        Assert.InRange(Enumerable.Range(1, 239).Count(i => heights[i] > heights[i - 1] + 1e-4f), 1, 10);
         Assert.All(Zombies(), z => Assert.Single(ActiveUnder<MeshRenderer>(z.GetComponent<CharacterSkin>().skinContainer.transform)));
 
         GameObject groups = GameScene.Make("CharacterPoint", null, Vector3.zero);

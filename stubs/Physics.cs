@@ -13,7 +13,7 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = Vector3.one;
 
-        internal bool Live { get { return enabled && !destroyed && gameObject.activeInHierarchy; } }
+        internal bool Live { get { return Engine.Live(this); } }
 
         internal bool Overlaps(Collider other)
         {

@@ -109,14 +109,7 @@ public class iTween : MonoBehaviour
             if (args.ContainsKey("oncomplete"))
             {
                 GameObject target = args.ContainsKey("oncompletetarget") ? (GameObject)args["oncompletetarget"] : gameObject;
-                if (args.ContainsKey("oncompleteparams"))
-                {
-                    target.SendMessage((string)args["oncomplete"], args["oncompleteparams"]);
-                }
-                else
-                {
-                    target.SendMessage((string)args["oncomplete"]);
-                }
+                target.SendMessage((string)args["oncomplete"], args["oncompleteparams"]);
             }
         }
     }

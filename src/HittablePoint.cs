@@ -9,10 +9,10 @@ public class HittablePoint : MonoBehaviour
 
     public void Reset()
     {
-        for (int i = 0; i < base.gameObject.transform.childCount; i++)
+        for (int i = 0; i < gameObject.transform.childCount; i++)
         {
            
-            GameObject child = base.gameObject.transform.GetChild(i).gameObject; 
+            GameObject child = gameObject.transform.GetChild(i).gameObject; 
 
             // A squashed zombie sits inside a container. Its first child is reset and moved back
             // under this object before the container is destroyed. Destroy happens at end of
@@ -20,7 +20,7 @@ public class HittablePoint : MonoBehaviour
             if (child.name == "ZombieSquashContainer")
             {
                 child.transform.GetChild(0).gameObject.GetComponent<CharacterControl>().Reset();
-                child.transform.GetChild(0).parent = base.gameObject.transform;
+                child.transform.GetChild(0).parent = gameObject.transform;
                 Destroy(child);
             }
             else if (child.GetComponent<CharacterControl>() != null)

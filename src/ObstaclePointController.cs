@@ -14,16 +14,16 @@ public class ObstaclePointController : MonoBehaviour
     {
         // Resets and hides the variant shown last. oldObstacleIndex starts at 0, so on the first
         // call this acts on child 0.
-        obstaclePoint = base.gameObject.transform.GetChild(oldObstacleIndex).GetComponent<ObstaclePoint>();
+        obstaclePoint = gameObject.transform.GetChild(oldObstacleIndex).GetComponent<ObstaclePoint>();
         obstaclePoint.Reset();
-        base.gameObject.transform.GetChild(oldObstacleIndex).gameObject.SetActive(false);
+        gameObject.transform.GetChild(oldObstacleIndex).gameObject.SetActive(false);
 
         // The upper bound is exclusive for ints, so any child can be chosen, including the one
         // just hidden.
-        int index = Random.Range(0, base.gameObject.transform.childCount);
-        base.gameObject.transform.GetChild(index).gameObject.SetActive(true);
+        int index = Random.Range(0, gameObject.transform.childCount);
+        gameObject.transform.GetChild(index).gameObject.SetActive(true);
         //Usar essa referencia para tudo!
-        obstaclePoint = base.gameObject.transform.GetChild(index).GetComponent<ObstaclePoint>();
+        obstaclePoint = gameObject.transform.GetChild(index).GetComponent<ObstaclePoint>();
         oldObstacleIndex = index;
     }
 
@@ -31,7 +31,7 @@ public class ObstaclePointController : MonoBehaviour
     {
         // Beyond 70 units the chosen obstacle is turned off. Within range it is turned back on
         // every frame.
-        if (Vector3.Distance(base.gameObject.transform.position, carTransform.position) > distanceToDisable)
+        if (Vector3.Distance(gameObject.transform.position, carTransform.position) > distanceToDisable)
         {
             if (obstaclePoint != null)
             {

@@ -43,8 +43,7 @@ public class CameraController : MonoBehaviour {
         Vector3 targetPosition = player.transform.position + offset;
         // Lerp clamps t to 0..1, so each step closes a fixed share of the gap: 0.02 s * 5 = 0.1
         // moves the camera 10% of the way to the target.
-        Vector3 smoothedPos = Vector3.Lerp(transform.position, targetPosition, Time.fixedDeltaTime * followVelocity);
-        transform.position = smoothedPos;
+        transform.position = Vector3.Lerp(transform.position, targetPosition, Time.fixedDeltaTime * followVelocity);
     }
 
     public void ShakeCamera(float strength) {

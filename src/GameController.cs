@@ -200,11 +200,10 @@ public class GameController : MonoBehaviour
 
     void SetAnalytics()
     {
-        string analyticsCustomEventName = "Dead";
         Dictionary<string, object> analyticsEventDict = new Dictionary<string, object>();
         analyticsEventDict.Add("totalZombiePoints", TotalZombiePoints);
         analyticsEventDict.Add("distancePoints", DistancePoints);
-        Analytics.CustomEvent(analyticsCustomEventName, analyticsEventDict);
+        Analytics.CustomEvent("Dead", analyticsEventDict);
     }
 
     //Estatico para ser chamado de outras classes

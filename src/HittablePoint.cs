@@ -25,8 +25,7 @@ public class HittablePoint : MonoBehaviour
             }
             else if (child.GetComponent<CharacterControl>() != null)
             {
-                var characterControl = child.GetComponent<CharacterControl>();         
-                characterControl.Reset();
+                child.GetComponent<CharacterControl>().Reset();
             }
 
         }        

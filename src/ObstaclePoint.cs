@@ -70,8 +70,7 @@ public class ObstaclePoint : MonoBehaviour
             pointPrefabScript.SetText("+10 Bonus Points");
             pointPrefabScript.SetTextSize(50);
             pointPrefabScript.SetTextColor(Color.yellow);
-            var spawnPosition = playerController.transform.position + playerController.transform.up;
-            pointPrefab.transform.position = spawnPosition;
+            pointPrefab.transform.position = playerController.transform.position + playerController.transform.up;
 
             // Adds 10 to the zombie score, matching the text shown above.
             GameController.TotalZombiePoints += 10;

@@ -71,8 +71,7 @@ public class PlayerController : MonoBehaviour
             //carrega o pre fab de pontos
             var point = Instantiate(pointPrefab);
             //Seta a posicao do objeto 
-            var position = gameObject.transform.position;
-            point.transform.position = position;
+            point.transform.position = gameObject.transform.position;
         }
     }
 
@@ -123,8 +122,7 @@ public class PlayerController : MonoBehaviour
                 GameController.TotalZombiePoints++;
             }
 
-            var position = gameObject.transform.position;
-            pointPrefab.transform.position = position;
+            pointPrefab.transform.position = gameObject.transform.position;
 
             // Raised after scoring, so ObstaclePoint counts this hit toward its bonus.
             if (onZombieHit != null)

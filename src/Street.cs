@@ -50,8 +50,7 @@ public class Street : MonoBehaviour
         // Every child of obstaclesContainer must carry an ObstaclePointController, or this throws.
         for (int i = 0; i < obstaclesContainer.transform.childCount; i++)
         {
-            ObstaclePointController child = obstaclesContainer.transform.GetChild(i).gameObject.GetComponent<ObstaclePointController>();
-            child.SetObstacle();
+            obstaclesContainer.transform.GetChild(i).gameObject.GetComponent<ObstaclePointController>().SetObstacle();
         }
     }
 

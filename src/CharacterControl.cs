@@ -112,7 +112,7 @@ public class CharacterControl : MonoBehaviour {
         this.gameObject.transform.localScale = initLocalScale;
         this.gameObject.transform.rotation = initRotation;
 
-        this.GetComponent<CharacterMovement > ().canMove = true;
+        characterMovement.canMove = true;
         boxColliderTrigger.enabled = true;
     }
 }

@@ -64,7 +64,7 @@ public class HudsController : MonoBehaviour
 
     void MenuBehavior()
     {
-        txtHighscore.GetComponent<TextMesh>().text = "best: " + gameController.highscore;
+        txtHighscore.text = "best: " + gameController.highscore;
         // Each text has a child copy, apparently a shadow, which must get the same text.
         txtHighscore.transform.GetChild(0).gameObject.GetComponent<TextMesh>().text = "best: " + gameController.highscore;
         TouchToStartFadeOut(txtTouchToStart);
@@ -98,14 +98,14 @@ public class HudsController : MonoBehaviour
     void DismissMenu()
     {
         btnScreen.gameObject.SetActive(false);
-        txtTouchToStart.gameObject.SetActive(false);
+        txtTouchToStart.SetActive(false);
         txtHighscore.gameObject.SetActive(false);
-        tutorialObj.gameObject.SetActive(false);
+        tutorialObj.SetActive(false);
     }
 
     void ShowTutorialObj()
     {
-        tutorialObj.gameObject.SetActive(true);
+        tutorialObj.SetActive(true);
         btnScreen.gameObject.SetActive(true);
     }
 
@@ -113,7 +113,7 @@ public class HudsController : MonoBehaviour
     {
         txtTouchToStart.GetComponent<TextMesh>().text = "Touch To Retry";
         txtTouchToStart.transform.GetChild(0).gameObject.GetComponent<TextMesh>().text = "Touch To Retry";
-        txtTouchToStart.gameObject.SetActive(true);
+        txtTouchToStart.SetActive(true);
         TouchToStartFadeOut(txtTouchToStart);
         btnScreen.gameObject.SetActive(true);
         SetHighscoreEffect();
@@ -122,14 +122,14 @@ public class HudsController : MonoBehaviour
     void SetHighscoreEffect()
     {
         txtHighscore.gameObject.SetActive(true);
-        txtHighscore.GetComponent<TextMesh>().text = "best: " + gameController.highscore;
+        txtHighscore.text = "best: " + gameController.highscore;
         txtHighscore.transform.GetChild(0).gameObject.GetComponent<TextMesh>().text = "best: " + gameController.highscore;
         // Equality means this run set or matched the record, since highscore was already updated
         // on Dead.
         if (GameController.DistancePoints + GameController.TotalZombiePoints == gameController.highscore)
         {
             PunchScale(txtHighscore.gameObject);
-            PunchScale(txtHighscore.gameObject.transform.GetChild(0).gameObject);
+            PunchScale(txtHighscore.transform.GetChild(0).gameObject);
         }
         else
         {
@@ -166,7 +166,7 @@ public class HudsController : MonoBehaviour
             }
             txtDistancePoints.text = total.ToString();
             //Seta o texto do child tambem
-            txtDistancePoints.transform.GetChild(0).gameObject.GetComponent<TextMesh>().text = (GameController.DistancePoints + GameController.TotalZombiePoints).ToString();
+            txtDistancePoints.transform.GetChild(0).gameObject.GetComponent<TextMesh>().text = total.ToString();
         }
     }
 }

@@ -47,7 +47,7 @@ public class PlayerController : MonoBehaviour
         }
         if (gameStatus == GameController.GameStatus.Play)
         {
-            carController.explosionObject.gameObject.SetActive(false);
+            carController.explosionObject.SetActive(false);
             carController.canMove = true;
         }
     }

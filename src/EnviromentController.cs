@@ -8,8 +8,8 @@ public class EnviromentController : MonoBehaviour {
         // Child 0 is hidden on the first call, and the same set can be picked again.
         this.trees.transform.GetChild(oldEnviromentIndex).gameObject.SetActive(false);
 
-        int charIndex = Random.Range(0, this.trees.transform.childCount);
-        trees.transform.GetChild(charIndex).gameObject.SetActive(true);
-        oldEnviromentIndex = charIndex;
+        int enviromentIndex = Random.Range(0, this.trees.transform.childCount);
+        trees.transform.GetChild(enviromentIndex).gameObject.SetActive(true);
+        oldEnviromentIndex = enviromentIndex;
     }
 }

@@ -71,27 +71,27 @@ public class HudsController : MonoBehaviour
     }
 
     //effect que deixa letreiro piscando na tela
-    void TouchToStartFadeIn(GameObject gameobject)
+    void TouchToStartFadeIn(GameObject targetObj)
     {
         Hashtable table = new Hashtable();
 
         table.Add("alpha", 1);
         // The callback is sent to this HUD object. The faded object is passed as the parameter.
         table.Add("oncompletetarget", gameObject);
-        table.Add("oncompleteparams", gameobject);
+        table.Add("oncompleteparams", targetObj);
         table.Add("oncomplete", "TouchToStartFadeOut");
-        iTween.FadeTo(gameobject, table);
+        iTween.FadeTo(targetObj, table);
     }
 
-    void TouchToStartFadeOut(GameObject gameobject)
+    void TouchToStartFadeOut(GameObject targetObj)
     {
         Hashtable table = new Hashtable();
 
         table.Add("alpha", 0);
         table.Add("oncompletetarget", gameObject);
-        table.Add("oncompleteparams", gameobject);
+        table.Add("oncompleteparams", targetObj);
         table.Add("oncomplete", "TouchToStartFadeIn");
-        iTween.FadeTo(gameobject, table);
+        iTween.FadeTo(targetObj, table);
     }
 
 

@@ -3,9 +3,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job, each through the start's scene driven frame by frame.
+/// One test for each thing the game does, each through the start's scene driven frame by frame.
 /// </summary>
-public class JobTests : GameTest
+public class GameplayTests : GameTest
 {
     [Fact]
     public void StartShowsTheMenuWithTheSavedBestFadingTextMusicAndSignIn()
